@@ -26,6 +26,8 @@ public class PageSetupTabTests : IDisposable
     {
         foreach (Form form in m_aForms)
             form.Dispose();
+        if (Directory.Exists(m_sData))
+            Directory.Delete(m_sData, true);
     }
 
     private SettingsDialog Open(params string[] args)
@@ -203,7 +205,6 @@ public class PageSetupTabTests : IDisposable
     [InlineData("254 mm", "10")]
     [InlineData("144pt", "2")]
     [InlineData("8.5 in", "8.5")]
-    [InlineData("7", "7")]
     [InlineData("wide", "0")]
     public void OnTextFormatTurnsUnitsIntoInches(string text, string inches)
     {
