@@ -232,6 +232,7 @@ namespace Mirilix.SDK
         public void SaveGlobalPageSetups()
         {
             string folder = GlobalFolder(m_sAppName);
+            Directory.CreateDirectory(folder);
             foreach (string file in Directory.GetFiles(folder, "*.txt"))
                 if (!m_xGlobals.ContainsKey(Path.GetFileNameWithoutExtension(file)))
                     File.Delete(file);

@@ -328,11 +328,14 @@ public class PageSetupTabTests : IDisposable
 
         Assert.Equal("Please enter a name for the page setup.", message);
         Assert.Equal(2, Find<ComboBox>(dialog, "comboBoxPageSetup").Items.Count);
+        // OK saves even when the global folder has gone since the dialog opened.
+        Directory.Delete(Path.Combine(m_sData, "PowerPoint", "Global"), true);
         Drive(() => Find<Button>(dialog, "buttonManage").PerformClick(), "PageSetupManagementForm", form =>
         {
             Assert.Empty(Find<ListBox>(form, "listBoxPageSetups").Items);
-            Find<Button>(form, "buttonCancel").PerformClick();
+            Find<Button>(form, "buttonOK").PerformClick();
         });
+        Assert.True(File.Exists(Path.Combine(m_sData, "PowerPoint", "Global", "Default")));
     }
 
     [Fact]
